@@ -172,6 +172,8 @@ namespace FindLostEventFile
 
 		/// <summary>
 		/// 应用程序的主入口点。
+		/// The folder browser is a shell dialog that needs a single-threaded apartment; without
+		/// this attribute ShowDialog throws.
 		/// </summary>
 		[STAThread]
 		static void Main() 
@@ -185,6 +187,8 @@ namespace FindLostEventFile
 		private void btnBrow_Click(object sender, System.EventArgs e)
 		{
 			if(folderBrowser.ShowDialog() == DialogResult.OK)
+				// Only an OK result replaces the path; cancelling the dialog keeps whatever the
+				// text box already held.
 				this.txtPath.Text = folderBrowser.SelectedPath;
 		}
 
