@@ -77,8 +77,7 @@ namespace FindLostEventFile.Tests
 		List<string> Search(string path, bool absolute = false)
 		{
 			Get<TextBox>("txtPath").Text = path;
-			Get<RadioButton>("rb1").Checked = absolute;
-			Get<RadioButton>("rb0").Checked = !absolute;
+			Get<RadioButton>(absolute ? "rb1" : "rb0").Checked = true;
 			return Windows(Get<Button>("btnFind").PerformClick);
 		}
 
