@@ -198,8 +198,9 @@ namespace FindLostEventFile
 		private void btnFind_Click(object sender, System.EventArgs e)
 		{
 			this.progressBar.Maximum = 1;
+			finishFileNum = 0;
 			MethodInvoker invoker=new MethodInvoker(SynchProgressBar);
-			invoker.BeginInvoke(null, null);
+			this.Invoke(invoker);
 
 			// Slashes are turned into backslashes so the folder text matches the paths Directory
 			// returns, which the relative-path display relies on.
@@ -218,13 +219,13 @@ namespace FindLostEventFile
 			ArrayList lostList = null;
 			// The list is rebuilt on every search, so results from an earlier folder never mix in.
 			FileListResult.Clear();
+			this.lbFileList.Items.Clear();
 			GetAllFilePath(this.txtPath.Text);
 			// The bar's maximum is the file count, so the count of finished files maps onto it.
 			this.progressBar.Maximum=FileListResult.Count;
 			if(FileListResult.Count>0)
 			{
 				lostList=FindLost();
-				this.lbFileList.Items.Clear();
 				foreach(string s in lostList)
 					this.lbFileList.Items.Add(s);
 				this.progressBar.Value=this.progressBar.Maximum;
@@ -293,6 +294,7 @@ namespace FindLostEventFile
 					}
 				// Counted once per file, whether or not the file had handlers.
 				finishFileNum++;
+				SynchProgressBar();
 			}
 			return lostList;
 		}
