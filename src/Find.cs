@@ -199,8 +199,7 @@ namespace FindLostEventFile
 		{
 			this.progressBar.Maximum = 1;
 			finishFileNum = 0;
-			MethodInvoker invoker=new MethodInvoker(SynchProgressBar);
-			this.Invoke(invoker);
+			SynchProgressBar();
 
 			// Slashes are turned into backslashes so the folder text matches the paths Directory
 			// returns, which the relative-path display relies on.
