@@ -215,7 +215,6 @@ namespace FindLostEventFile
 				MessageBox.Show("选择路径不存在");
 				return;
 			}
-			ArrayList lostList = null;
 			// The list is rebuilt on every search, so results from an earlier folder never mix in.
 			FileListResult.Clear();
 			this.lbFileList.Items.Clear();
@@ -224,8 +223,7 @@ namespace FindLostEventFile
 			this.progressBar.Maximum=FileListResult.Count;
 			if(FileListResult.Count>0)
 			{
-				lostList=FindLost();
-				foreach(string s in lostList)
+				foreach(string s in FindLost())
 					this.lbFileList.Items.Add(s);
 				this.progressBar.Value=this.progressBar.Maximum;
 				if(this.lbFileList.Items.Count>0)
