@@ -327,12 +327,12 @@ namespace FindLostEventFile
 			if(this.saveFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				// The export is written in GB2312, overwriting any existing file.
-				using(StreamWriter sr=new StreamWriter(this.saveFileDialog.FileName,false,Encoding.GetEncoding("GB2312")))
+				using(StreamWriter sw=new StreamWriter(this.saveFileDialog.FileName,false,Encoding.GetEncoding("GB2312")))
 				{
 					int i=1;
 					foreach(string s in this.lbFileList.Items)
-						sr.WriteLine((i++)+"、"+s);
-					sr.Flush();
+						sw.WriteLine((i++)+"、"+s);
+					sw.Flush();
 				}
 				MessageBox.Show("导出成功!",@"消息提示框"+"\t\t\t\t");
 			}
